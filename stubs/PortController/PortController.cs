@@ -76,7 +76,7 @@ namespace MELDARIA.SDS.PortController
 		}
 
 		/// <summary>
-		/// ポートを開き、PORT_OPENEDを通知する
+		/// ポートを開き、PORT_OPENEDとピンの状態を通知する
 		/// </summary>
 		/// <returns>true=成功</returns>
 		public bool OpenPort()
@@ -85,7 +85,7 @@ namespace MELDARIA.SDS.PortController
 			try
 			{
 				_port.Open();
-				NotifyStatus((int)PortStatus.PORT_OPENED);
+				OnPinChanged(_port, null);      // PORT_OPENEDを開いた時のピンの状態と共に通知する
 				ret = true;
 			}
 			catch (Exception )

@@ -94,11 +94,7 @@ namespace BASE.UNUIT
 					bool isChanged = true;
 
 					// PORT_OPENED / PORT_CLOSED以外は引数で渡されたステータスを表示するだけ
-					if (pinstatus != 0)             // Pin変更時
-					{
-						isChanged = false;
-					}
-					else if (_preStatus != portstatus)
+					if (_preStatus != portstatus)
 					{
 						_preStatus = portstatus;
 						isChanged = true;

@@ -339,12 +339,9 @@ namespace BASE.UNUIT.PANEL
 			uint portstatus = (uint)(status & UnitRemoteRs232C.c_PortStatusMask);
 			uint pinstatus = (uint)(status & UnitRemoteRs232C.c_PinStatusMask);
 
-			// PIN変更時
-			if (0 != pinstatus)
-			{
-				PinStatus = (int)pinstatus;           // notify to panel
-			}
-			else if (this._unitStatus != (int)portstatus)
+			// PINの状態を反映する（すべてLOWの場合は0）
+			PinStatus = (int)pinstatus;           // notify to panel
+			if (this._unitStatus != (int)portstatus)
 			{
 				// update status
 				this._unitStatus = (int)portstatus;
