@@ -89,7 +89,6 @@ namespace BASE.UNUIT
 				{
 					// notify to client
 					idClient = _portInfo.ClientID;
-					var pinstatus = (status & c_PinStatusMask);
 					var portstatus = (status & c_PortStatusMask);
 					bool isChanged = true;
 

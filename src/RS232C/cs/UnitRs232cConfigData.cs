@@ -328,8 +328,7 @@ namespace BASE.UNUIT
                 // システムに登録されたポートの一覧を作る
                 _listComPort = new List<string>();
                 // 見つからなかった場合は、表示に使用する文字列を登録しておく
-                var ret1 = SciPortDriver.GetSystemPortList(_listComPort);
-                if (ret1 == false)
+                if (SciPortDriver.GetSystemPortList(_listComPort) == false)
                 {
                     _listComPort.Clear();
                     _listComPort.Add(c_strDefaultComPort);

@@ -32,8 +32,7 @@ namespace BASE.UNUIT
 			try
 			{
 				// 拡張子の一致を確かめる
-				var result = UnitConfigLoader.IsFileExtension(pathFileName);
-				if (result == false)
+				if (UnitConfigLoader.IsFileExtension(pathFileName) == false)
 				{
 					return ret;
 				}
@@ -45,8 +44,7 @@ namespace BASE.UNUIT
 					using (StreamReader reader = new StreamReader(pathFileName, new UTF8Encoding(false)))
 					{
 						var dataDeserialized = serializer.Deserialize(reader) as UnitRs232cConfigData;
-						UnitRs232cConfigData unitConfigData = new UnitRs232cConfigData(dataDeserialized);
-						ret = unitConfigData;
+						ret = new UnitRs232cConfigData(dataDeserialized);
 					}
 				}
 			}

@@ -46,8 +46,7 @@ namespace BASE.UNUIT.PANEL
 			}
 
 			PanelStatus panelStatus = new PanelStatus();
-			var result = CreatePanel(gridController, panelStatus);
-			if (result == true)
+			if (CreatePanel(gridController, panelStatus) == true)
 			{
 				panelStatus.PortType = type;
 				panelStatus.Title = unitConfigData.strToolTitle;

@@ -336,15 +336,15 @@ namespace BASE.UNUIT.PANEL
 		public override bool SetUnitStatus(int status)
 		{
 			bool ret = false;
-			uint portstatus = (uint)(status & UnitRemoteRs232C.c_PortStatusMask);
-			uint pinstatus = (uint)(status & UnitRemoteRs232C.c_PinStatusMask);
+			int portstatus = status & UnitRemoteRs232C.c_PortStatusMask;
+			int pinstatus = status & UnitRemoteRs232C.c_PinStatusMask;
 
 			// PINの状態を反映する（すべてLOWの場合は0）
-			PinStatus = (int)pinstatus;           // notify to panel
-			if (this._unitStatus != (int)portstatus)
+			PinStatus = pinstatus;           // notify to panel
+			if (this._unitStatus != portstatus)
 			{
 				// update status
-				this._unitStatus = (int)portstatus;
+				this._unitStatus = portstatus;
 				NotifyPropertyChanged("CtrolButtonText");
 				NotifyPropertyChanged("UnitStatusText");
 				NotifyPropertyChanged("UnitStatusColor");
