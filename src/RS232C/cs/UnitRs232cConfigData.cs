@@ -123,9 +123,9 @@ namespace BASE.UNUIT
                 strBitLength = dataDeserialized.strBitLength;
                 strStopBit = dataDeserialized.strStopBit;
             }
-            catch (Exception area)
+            catch (Exception exception)
             {
-                throw area;
+                throw exception;
             }
         }
 

@@ -380,17 +380,17 @@ namespace BASE.UNUIT.PANEL
 		/// <returns></returns>
 		protected override SolidColorBrush GetUnitStatusColor()
 		{
-			SolidColorBrush statusText = Brushes.Gray;
+			SolidColorBrush statusColor = Brushes.Gray;
 			if (_unitStatus == (int)PortStatus.PORT_OPENED)
 			{
-				statusText = this._dicUnitStatus[this._unitStatus].Color;
+				statusColor = this._dicUnitStatus[this._unitStatus].Color;
 			}
 			else
 			{
-				statusText = this._dicUnitStatus[(int)PortStatus.PORT_CLOSED].Color;
+				statusColor = this._dicUnitStatus[(int)PortStatus.PORT_CLOSED].Color;
 
 			}
-			return statusText;
+			return statusColor;
 		}
 
 		/// <summary>
